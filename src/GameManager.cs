@@ -141,6 +141,7 @@ public class GameManager : MonoBehaviour {
             SetUpVehicleProperties(StaticVariables.sv_iTruckSelected);
         }
         GoToStartPoint();
+        StartCoroutine(DelayInGameStart(1));
     }
 
 
@@ -180,9 +181,9 @@ public class GameManager : MonoBehaviour {
                     // takes the else branch.
                     mf_TimeLimit -= Time.deltaTime;
 
-                    // Example: 75.4 s gives min 1 and sec 15.4, which the format shows as "1:15".
+                    // Example: 119.6 s gives min 1 and sec 59, which the format shows as "1:59".
                     min = Mathf.Floor(mf_TimeLimit / 60);
-                    sec = mf_TimeLimit % 60;
+                    sec = Mathf.Floor(mf_TimeLimit % 60);
 
                     mtext_time.text = string.Format("{0:0}:{1:00}", min, sec);
                 }
@@ -455,7 +456,7 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     void CheckForRateAndShare()
     {
-
+        ExternalInterfaceHandler.Instance.OnExternalCallFromGame(eBUTTON_CALL_STATE.RateAndShare, string.Empty, null, eACHIEVEMENTS_STATE.None, eADS_STATE.None);
     }
     /// <summary>
     /// END
@@ -480,9 +481,11 @@ public class GameManager : MonoBehaviour {
         {
             pressedButtonName = "Button";
         }
+        else if (mControl == e_Control_Type.Tilt)
+        {
+            pressedButtonName = "Tilt";
+        }
 
-        // "Tilt" is never produced by the mapping above, so e_Control_Type.Tilt falls back to
-        // Steering.
         switch (pressedButtonName)
         {
             case "Button":
