@@ -251,15 +251,15 @@ public class GameManager : MonoBehaviour {
     /// based on game type continuous will be given
     /// </summary>
     void Check_gameplayType() {
-        // Each level type restores the resource that ran out; level types not listed here get only
-        // the state reset and UI.
+        // Each level type restores the resource that ran out; All levels run out only of time.
         if (StaticVariables.enum_LevelType == e_LevelType.Hunger) {
             PlayerStatusManager.staticscript_playerStatus.Set_HungerAfterVideoSuccess();
         } else if (StaticVariables.enum_LevelType == e_LevelType.FuelBased ||
                     StaticVariables.enum_LevelType == e_LevelType.FillFuel) {
             Debug.Log("---- Fuel Checking");
             PlayerStatusManager.staticscript_playerStatus.Set_FuelAfterVideoSuccess();
-        } else if (StaticVariables.enum_LevelType == e_LevelType.TimerBased ||
+        } else if (StaticVariables.enum_LevelType == e_LevelType.All ||
+                    StaticVariables.enum_LevelType == e_LevelType.TimerBased ||
                     StaticVariables.enum_LevelType == e_LevelType.Parking) {
             // A continue on timer levels grants a fixed 15 s, not the original limit, so star
             // thresholds still use mf_timeSaved.
@@ -274,8 +274,9 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     public void LevelFail() {
         // Guards against repeat calls from timer, cargo checks and FinalTest, so the fail count
-        // and ad run once.
-        if (StaticVariables.enum_GameState == e_GameState.LevelFail) {
+        // and ad run once, and against a delayed fail after the level was won.
+        if (StaticVariables.enum_GameState == e_GameState.LevelFail ||
+            StaticVariables.enum_GameState == e_GameState.LevelWin) {
             return;
         }
 

@@ -60,9 +60,11 @@ public class JobTests {
         Assert.Contains("panels=life ", _scene.Status());
     }
 
-    [Fact]
-    public void ContinueGivesFifteenSecondsAndCloseFails() {
-        GameplayScene _scene = Play("timer=5", "wait 7", "popup Continue", "wait 0.5");
+    [Theory]
+    [InlineData("timer=5")]
+    [InlineData("type=All timer=5")]
+    public void ContinueGivesFifteenSecondsAndCloseFails(string _args) {
+        GameplayScene _scene = Play(_args, "wait 7", "popup Continue", "wait 0.5");
         Assert.Contains("state=GamePlay time=0:14 cash= panels=controls ", _scene.Status());
         _scene.Command("wait 15");
         _scene.Command("popup Close");
