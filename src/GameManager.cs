@@ -93,7 +93,7 @@ public class GameManager : MonoBehaviour {
     /// <summary>
     /// damage limit
     /// </summary>
-    float mf_damgadeLimit;
+    float mf_damageLimit;
     /// <summary>
     /// time limit
     /// </summary>
@@ -528,9 +528,9 @@ public class GameManager : MonoBehaviour {
         yield return new WaitForSeconds(_delay);
 
         // Only a count of zero fails the level; losing some cargo is allowed.
-        int _godsLeft = GoodsDropHandler.staticscript_goodsHandler.CheckGoodCount();
+        int _goodsLeft = GoodsDropHandler.staticscript_goodsHandler.CheckGoodCount();
 
-        if (_godsLeft <= 0)
+        if (_goodsLeft <= 0)
         {
             // LevelFail's state guard stops repeated exits from failing twice.
             Invoke("LevelFail", 1);
@@ -551,7 +551,7 @@ public class GameManager : MonoBehaviour {
     /// mf_TimeLimit counts down.
     /// </summary>
     public void SetUpLevel(float _damageLimit, float _timerLimit, int _goodsValue) {
-        mf_damgadeLimit = _damageLimit;
+        mf_damageLimit = _damageLimit;
         mf_TimeLimit = _timerLimit;
         mi_goodsValue = _goodsValue;
 
@@ -565,13 +565,13 @@ public class GameManager : MonoBehaviour {
         switch (_truck)
         {
             case 1:
-                PlayerStatusManager.staticscript_playerStatus.DamageMultiplierValue(3, mf_damgadeLimit, 100);
+                PlayerStatusManager.staticscript_playerStatus.DamageMultiplierValue(3, mf_damageLimit, 100);
                 break;
             case 2:
-                PlayerStatusManager.staticscript_playerStatus.DamageMultiplierValue(2, mf_damgadeLimit, 200);
+                PlayerStatusManager.staticscript_playerStatus.DamageMultiplierValue(2, mf_damageLimit, 200);
                 break;
             case 3:
-                PlayerStatusManager.staticscript_playerStatus.DamageMultiplierValue(1, mf_damgadeLimit, 300);
+                PlayerStatusManager.staticscript_playerStatus.DamageMultiplierValue(1, mf_damageLimit, 300);
                 break;
         }
     }

@@ -16,7 +16,7 @@ public class GoodsDropHandler : MonoBehaviour {
     public Transform mt_goodParent;
 
     //goods dic
-    Dictionary<string, float> phyMateral_Data = new Dictionary<string, float>();
+    Dictionary<string, float> phyMaterial_Data = new Dictionary<string, float>();
 
     /// <summary>
     /// Set here but not read anywhere in this class.
@@ -43,10 +43,10 @@ public class GoodsDropHandler : MonoBehaviour {
 	    // a second Start would throw on duplicate keys.
 	    _bfallTest = false;
         //adding all physic material data in dictionary
-        phyMateral_Data.Add("Cargo_DynFriction", 0.3f);
-        phyMateral_Data.Add("Cargo_StaticFriction", 0.35f);
-        phyMateral_Data.Add("Missile_DynFriction", 0.5f);
-        phyMateral_Data.Add("Missile_StaticFriction", 0.40f);
+        phyMaterial_Data.Add("Cargo_DynFriction", 0.3f);
+        phyMaterial_Data.Add("Cargo_StaticFriction", 0.35f);
+        phyMaterial_Data.Add("Missile_DynFriction", 0.5f);
+        phyMaterial_Data.Add("Missile_StaticFriction", 0.40f);
     }
 	
     void OnTriggerEnter(Collider _enterTrig) {
@@ -95,7 +95,7 @@ public class GoodsDropHandler : MonoBehaviour {
         float _values;
 
         // An unknown key leaves the value at 0, which gives zero friction rather than an error.
-        phyMateral_Data.TryGetValue(_name, out _values);
+        phyMaterial_Data.TryGetValue(_name, out _values);
 
         return _values;
     }
